@@ -39,6 +39,8 @@ public class C17Controller : MonoBehaviour
 
             OpenDoors();
         }        
+
+        if (DemoStart) StartCoroutine(TakeOffMode());
     }
     public bool DemoStart;
     public bool isGearUp;
