@@ -275,7 +275,7 @@ public class JobTests
         Assert.Equal(1f, Of<MeshFilter>("TireMark").mesh.colors[0].a);
         Play(1);
         Of<MeshFilter>("TireMark").mesh.colors = new[] { new Color(0, 0, 0, 1), new Color(0, 0, 0, 0.1f) };
-        Type("run 300");
+        Type("run 350");
         Assert.True(scene["TireMark"]);
     }
 }
