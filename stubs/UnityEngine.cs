@@ -14,7 +14,7 @@ namespace UnityEngine
     public static class Engine
     {
         internal static List<GameObject> scene = new List<GameObject>();
-        const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
+        internal const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
 
         // Calls a message by reflection; an exception in a script is logged and the frame goes on.
         internal static bool Send(Component c, string message, object arg = null)
@@ -126,7 +126,7 @@ namespace UnityEngine
             if (routine.MoveNext()) routines.Add((routine, Time.time + ((routine.Current as WaitForSeconds)?.seconds ?? 0)));
         }
         public void StartCoroutine(string method) =>
-            StartCoroutine((IEnumerator)GetType().GetMethod(method, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).Invoke(this, null));
+            StartCoroutine((IEnumerator)GetType().GetMethod(method, Engine.Any).Invoke(this, null));
         internal void Tick()
         {
             foreach (var r in routines.ToArray())
