@@ -211,6 +211,10 @@ public class JobTests
     {
         Play(3, "click OpenParachute", "turn GliderBody " + angles, "run");
         Assert.Equal(fails, FailedText == "Try to keep it straight.");
+        // Lifted on the first frame alone, however long it stays tilted.
+        var lifted = scene["GliderBody"].transform.position;
+        Type("run 2");
+        Assert.Equal(lifted, scene["GliderBody"].transform.position);
     }
 
     [Fact]

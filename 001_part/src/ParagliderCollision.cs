@@ -26,6 +26,7 @@ public class ParagliderCollision : MonoBehaviour {
 
 	private AudioSource audioSource;
 	private bool drowned;
+	private bool tiltFailed;
 	
 	public Animator diver;
 
@@ -98,7 +99,8 @@ public class ParagliderCollision : MonoBehaviour {
 
 	// Update is called once per frame
 	void Update () {
-		if(parachuteOpened){
+		// tiltFailed lifts the glider and fails the level once, not every frame it stays tilted.
+		if(parachuteOpened && !tiltFailed){
 			// localEulerAngles run from 0 to 360, so a negative tilt reads above 180. Pitch fails
 			// past 50 one way (50..180) or past 40 the other (180..320).
 			if(gliderBody.transform.localEulerAngles.x > 50 && gliderBody.transform.localEulerAngles.x < 180){
@@ -106,28 +108,28 @@ public class ParagliderCollision : MonoBehaviour {
 				gliderBody.transform.Translate(0,1,0);
 				levelFailedText.text = "Try to keep it straight.";
 				levelFailedText.enabled = true;
-				
+				tiltFailed = true;
 				Game_Manager.GetComponent<GameManager>().StartCoroutine("LevelFailed");
 			}else if(gliderBody.transform.localEulerAngles.x < 320 && gliderBody.transform.localEulerAngles.x > 180){
 				Debug.Log(gliderBody.transform.localEulerAngles);
 				gliderBody.transform.Translate(0,1,0);
 				levelFailedText.text = "Try to keep it straight.";
 				levelFailedText.enabled = true;
-				
+				tiltFailed = true;
 				Game_Manager.GetComponent<GameManager>().StartCoroutine("LevelFailed");
 			}else if(gliderBody.transform.localEulerAngles.z > 90 && gliderBody.transform.localEulerAngles.z < 180){
 				Debug.Log(gliderBody.transform.localEulerAngles);
 				gliderBody.transform.Translate(0,1,0);
 				levelFailedText.text = "Try to keep it straight.";
 				levelFailedText.enabled = true;
-				
+				tiltFailed = true;
 				Game_Manager.GetComponent<GameManager>().StartCoroutine("LevelFailed");
 			}else if(gliderBody.transform.localEulerAngles.z < 270 && gliderBody.transform.localEulerAngles.z > 180){
 				Debug.Log(gliderBody.transform.localEulerAngles);
 				gliderBody.transform.Translate(0,1,0);
 				levelFailedText.text = "Try to keep it straight.";
 				levelFailedText.enabled = true;
-				
+				tiltFailed = true;
 				Game_Manager.GetComponent<GameManager>().StartCoroutine("LevelFailed");
 			}
 		}
@@ -144,16 +146,15 @@ public class ParagliderCollision : MonoBehaviour {
 		}
 		if(transform.position.y < -10){
 			Splash.SetActive(true);
-			// drowned keeps the splash sound from restarting every frame spent below -10.
+			// drowned keeps the splash sound and the failure from restarting every frame spent below -10.
 			if(!drowned)
 			{
 				audioSource.loop = false;
 				audioSource.clip = splashSound;
 				audioSource.Play();
 				drowned = true;
+				Game_Manager.GetComponent<GameManager>().StartCoroutine("LevelFailed");
 			}
-			
-			Game_Manager.GetComponent<GameManager>().StartCoroutine("LevelFailed");
 		}
 	}
 	
