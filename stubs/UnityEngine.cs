@@ -106,8 +106,6 @@ namespace UnityEngine
         public GameObject gameObject;
         public Transform transform => gameObject.transform;
         public T GetComponent<T>() where T : Component => gameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => gameObject.GetComponent(type);
-        public Component GetComponent(string type) => gameObject.GetComponent(type);
         public AudioSource audio => gameObject.audio;
         public Rigidbody rigidbody => gameObject.rigidbody;
         public Collider collider => gameObject.collider;

@@ -31,13 +31,13 @@ public class SmoothFollow : MonoBehaviour
 
 	public virtual void Start()
 	{
-		UI_Access = ((object)ui_con.GetComponent("UIController")as UIController);
+		UI_Access = ui_con.GetComponent<UIController>();
 		// VC and GTC are fetched only on these levels, and LateUpdate reads them only on the same
 		// levels.
 		if (Application.loadedLevel == 1 || Application.loadedLevel == 4 || Application.loadedLevel == 7)
 		{
-			VC = ((object)UI_Access.car.GetComponent("VehicleCollision")as VehicleCollision);
-			GTC = ((object)UI_Access.person.GetComponent("GoToCar")as GoToCar);
+			VC = UI_Access.car.GetComponent<VehicleCollision>();
+			GTC = UI_Access.person.GetComponent<GoToCar>();
 		}
 		Debug.Log("abay");
 		if (Application.loadedLevel == 3 || Application.loadedLevel == 6 || Application.loadedLevel == 9)
@@ -105,7 +105,7 @@ public class SmoothFollow : MonoBehaviour
 				if (!(heightDamping >= 15f)) heightDamping += 0.1f;
 			}
 		}
-		if (!(bool)target) return;
+		if (!target) return;
 		var wantedRotationAngle = target.eulerAngles.y;
 		var wantedHeight = target.position.y + height;
 		var currentRotationAngle = transform.eulerAngles.y;

@@ -11,12 +11,12 @@ public class SparkScript : MonoBehaviour
 
 	public virtual void Update()
 	{
-		if ((bool)target)
-			if (!(bool)wheelScript) wheelScript = (CarWheelScript)target.GetComponent(typeof(CarWheelScript));
+		if (target)
+			if (!wheelScript) wheelScript = target.GetComponent<CarWheelScript>();
 			else
 			{
-				transform.position = ((CarWheelScript)target.GetComponent(typeof(CarWheelScript))).sparkPos;
-				transform.rotation = ((CarWheelScript)target.GetComponent(typeof(CarWheelScript))).sparkRot;
+				transform.position = target.GetComponent<CarWheelScript>().sparkPos;
+				transform.rotation = target.GetComponent<CarWheelScript>().sparkRot;
 			}
 	}
 

@@ -25,7 +25,7 @@ public class TireMarkScript : MonoBehaviour
 
 	public virtual void Start()
 	{
-		meshFil = (MeshFilter)GetComponent(typeof(MeshFilter));
+		meshFil = GetComponent<MeshFilter>();
 		if (isSmooth) renderer.material.mainTexture = smoothTexture;
 	}
 
