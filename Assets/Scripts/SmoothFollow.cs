@@ -84,25 +84,25 @@ public class SmoothFollow : MonoBehaviour
 			{
 				// These steps are per frame and not scaled by time, so the zoom speed follows the
 				// frame rate.
-				if (!(distance >= 20f)) distance += 0.5f;
-				if (!(height >= 25f)) height += 0.1f;
-				if (!(heightDamping <= 2f)) heightDamping -= 0.1f;
+				if (distance < 20f) distance += 0.5f;
+				if (height < 25f) height += 0.1f;
+				if (heightDamping > 2f) heightDamping -= 0.1f;
 				// Once heightDamping is below 2.4, a negative forceZ sets it to 2 and a positive
 				// one sets it to 1. Zero leaves it unchanged.
-				if (!(heightDamping >= 2.4f) && !(forceZ >= 0)) heightDamping = 2f;
-				if (!(heightDamping >= 2.4f) && !(forceZ <= 0)) heightDamping = 1f;
+				if (heightDamping < 2.4f && forceZ < 0) heightDamping = 2f;
+				if (heightDamping < 2.4f && forceZ > 0) heightDamping = 1f;
 			}
 			else if (falling)
 			{
-				if (!(distance >= 40f)) distance++;
-				if (!(height <= 1f)) height--;
-				if (!(heightDamping <= 2f)) heightDamping--;
+				if (distance < 40f) distance++;
+				if (height > 1f) height--;
+				if (heightDamping > 2f) heightDamping--;
 			}
 			else if (dropped)
 			{
-				if (!(distance <= 2.9f)) distance -= 0.1f;
-				if (!(height <= 13.1f)) height -= 0.1f;
-				if (!(heightDamping >= 15f)) heightDamping += 0.1f;
+				if (distance > 2.9f) distance -= 0.1f;
+				if (height > 13.1f) height -= 0.1f;
+				if (heightDamping < 15f) heightDamping += 0.1f;
 			}
 		}
 		if (!target) return;

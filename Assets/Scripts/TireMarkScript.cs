@@ -34,7 +34,7 @@ public class TireMarkScript : MonoBehaviour
 		delta = ControlScript.delta;
 		if (done) timer -= delta;
 		// The timer counts down only once done is set, and fading starts when it reaches zero.
-		if (!(timer > 0))
+		if (timer <= 0)
 		{
 			// alph is reset so it ends up as the highest alpha left after this frame.
 			alph = 0;
@@ -45,12 +45,12 @@ public class TireMarkScript : MonoBehaviour
 				// Each frame alpha drops by at least 0.002. The delta term is larger only when
 				// delta exceeds 2.
 				col[i].a -= Mathf.Max(0.002f, 0.001f * delta);
-				if (!(col[i].a <= alph)) alph = col[i].a;
+				if (col[i].a > alph) alph = col[i].a;
 			}
 			meshFil.mesh.colors = col;
 		}
 		// The mark removes itself once every vertex is transparent and done is set.
-		if (!(alph > 0) && done) Destroy(gameObject);
+		if (alph <= 0 && done) Destroy(gameObject);
 	}
 
 	public virtual void Main()
