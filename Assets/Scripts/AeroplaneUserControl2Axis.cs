@@ -32,8 +32,6 @@ public class AeroplaneUserControl2Axis : MonoBehaviour
     // Fixed update is called in sync with physics
     private void FixedUpdate()
     {
-        Vector3 dir = Input.acceleration - initaccval;
-
         if (GlovalScripts.gv_zoom_flag)
         {
             // Smoothing is slower while zoomed: at a 0.02 s step the gap closes by 20% per step
