@@ -6,7 +6,7 @@ using Xunit;
 // The engine's state is static: one test at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public class JobTests
+public class GameTests
 {
     Dictionary<string, GameObject> scene;
 
@@ -18,7 +18,7 @@ public class JobTests
     string FailedText => Of<Text>("LevelFailedText").text;
 
     [Fact]
-    public void Job1_KeyboardFliesThePlaneAndAirBrakesSlowIt()
+    public void KeyboardFliesThePlaneAndAirBrakesSlowIt()
     {
         Play(0, "move Plane 0 5 0", "axis Horizontal 1", "run 50");
         var plane = scene["Plane"].transform;
@@ -59,7 +59,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job2_GearGoesUpAboveThirtyAndDownBelow()
+    public void GearGoesUpAboveThirtyAndDownBelow()
     {
         Play(0, "run", "move Plane 0 40 0", "run");
         Assert.True(Of<Animator>("Plane").GetBool("GearUp"));
@@ -100,7 +100,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job3_ClockFailsTheLevel()
+    public void ClockFailsTheLevel()
     {
         Play(0, "set GameManager GameManager Level_clockTime 3", "run 250");
         Assert.True(Active("LevelFailedPanel"));
@@ -120,7 +120,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job4_ResultScreenComesTwoSecondsAfterTheResult()
+    public void ResultScreenComesTwoSecondsAfterTheResult()
     {
         Play(1, "hit Person Car", "run 99");
         Assert.False(Active("LevelFailedPanel"));
@@ -129,7 +129,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job5_FirstLoadPointHandsOverToTheSecondVehicle()
+    public void FirstLoadPointHandsOverToTheSecondVehicle()
     {
         Play(1, "enter Car LoadPoint1", "run 60");
         Assert.True(Active("Cam2") && !Active("Camera"));
@@ -138,7 +138,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job6_PersonWalksToTheCarAndBoards()
+    public void PersonWalksToTheCarAndBoards()
     {
         Play(1, "enter Car PickupPoint", "run 10");
         Assert.True(scene["Person"].transform.position.z < 20 && Of<Animator>("Person").GetBool("Walk"));
@@ -158,7 +158,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job7_ParachuteOpensAndTheGliderGlidesUntilLanded()
+    public void ParachuteOpensAndTheGliderGlidesUntilLanded()
     {
         Play(3, "click OpenParachute", "run 10");
         Assert.True(Of<ParagliderCollision>("Glider").parachuteOpened);
@@ -176,7 +176,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job8_LandingAfterEveryCheckpointCompletesTheLevel()
+    public void LandingAfterEveryCheckpointCompletesTheLevel()
     {
         Play(3, "click OpenParachute", "enter Glider Checkpoint1", "enter Glider Checkpoint1", "enter Glider Checkpoint2", "hit Glider LandZone", "run 101");
         Assert.Equal(2, Of<ParagliderCollision>("Glider").checkpointsVisited);
@@ -229,7 +229,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job9_CameraTurnsToThePersonThenTheCar()
+    public void CameraTurnsToThePersonThenTheCar()
     {
         Play(1, "enter Car PickupPoint", "run");
         Assert.Same(scene["Person"].transform, Of<SmoothFollow>("Camera").target);
@@ -256,7 +256,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job10_SparkSitsAtItsWheel()
+    public void SparkSitsAtItsWheel()
     {
         Play(1, "move Wheel 1 2 3", "turn Wheel 0 90 0", "run 2");
         Assert.Equal(new Vector3(1, 2, 3), scene["Spark"].transform.position);
@@ -264,7 +264,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job11_FinishedTireMarkWaitsFadesAndGoes()
+    public void FinishedTireMarkWaitsFadesAndGoes()
     {
         Play(1, "run 240");
         Assert.Equal(1f, Of<MeshFilter>("TireMark").mesh.colors[0].a);
